@@ -665,9 +665,9 @@ namespace F14
                     if (c.IsDestroyed)
                     {
                         c.Reset();
-                        // The upper bound of Next is exclusive, so frames 0 through FrameCount are
-                        // possible.
-                        c.Frame = c.GetFrame(rand.Next(0, c.FrameCount + 1));
+                        // The upper bound of Next is exclusive, so frames 0 through FrameCount - 1
+                        // are possible.
+                        c.Frame = c.GetFrame(rand.Next(0, c.FrameCount));
                         c.Pos.X = rand.Next(0, screenwidth);
                         c.Pos.Y = -c.Frame.Height;
                         // Clouds always fall faster than the bg2 layer, which gives a parallax

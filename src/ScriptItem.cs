@@ -1,5 +1,6 @@
 namespace F14
 {
+	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.Graphics;
     using System;
 
