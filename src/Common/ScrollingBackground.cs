@@ -108,7 +108,7 @@ namespace F14.Common
 					{
 						//Get the texture and move down.
 						Frame.Height = textures[tIndex].Height;
-						Batch.Draw(textures[tIndex], Pos, Frame, Color.White, 0, Origin, scaleX, SpriteEffects.None, Layer);
+						Batch.Draw(textures[tIndex], Pos, Frame, Color.White, 0, Origin, new Vector2(scaleX, 1), SpriteEffects.None, Layer);
 					} //end if
 
 					//the whole purpose of this is to start
@@ -128,8 +128,10 @@ namespace F14.Common
 			else
 			{
 				// Textures stack downward from the top edge, so the negative moveY makes them
-				// drift up.
+				// drift up. Direction is set after construction, so the stack starts from the
+				// repeated slot here.
 				lastPosY = 0;
+				tIndex = tMax;
 
 				for (i = 0; i <= tMax; i++)
 				{
@@ -141,7 +143,7 @@ namespace F14.Common
 					{
 						//Get the texture and move down
 						Frame.Height = textures[tIndex].Height;
-						Batch.Draw(textures[tIndex], Pos, Frame, Color.White, 0, Origin, scaleX, SpriteEffects.None, Layer);
+						Batch.Draw(textures[tIndex], Pos, Frame, Color.White, 0, Origin, new Vector2(scaleX, 1), SpriteEffects.None, Layer);
 					} //end if
 
 					//the whole purpose of this is to start

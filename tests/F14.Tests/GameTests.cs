@@ -270,7 +270,7 @@ namespace F14.Tests
         }
 
         [Fact]
-        public void BackgroundWrapsAfterOneFullCycle()
+        public void BackgroundStacksItsTexturesInOrderAndWrapsAfterOneFullCycle()
         {
             Run((g, d) =>
             {
@@ -280,7 +280,41 @@ namespace F14.Tests
                 Assert.Equal(-600, Get<int>(bg, "moveY"));
                 bg.Update(0);
                 Assert.Equal(0, Get<int>(bg, "moveY"));
+
+                // Textures half the window wide stretch across it but keep their height: the first
+                // fills the bottom half, the second the top half, and the other way round downward.
+                var red = Filled(g.GraphicsDevice, Color.Red);
+                var blue = Filled(g.GraphicsDevice, Color.Blue);
+                Assert.Equal(new[] { Color.Blue, Color.Red }, Shown(g, new ScrollingBackground(g, g.GraphicsDevice, red, blue)));
+                var down = new ScrollingBackground(g, g.GraphicsDevice, red, blue);
+                down.Direction = -1;
+                Assert.Equal(new[] { Color.Red, Color.Blue }, Shown(g, down));
             });
+        }
+
+        static Texture2D Filled(GraphicsDevice device, Color colour)
+        {
+            var t = new Texture2D(device, 400, 300);
+            t.SetData(Enumerable.Repeat(colour, 400 * 300).ToArray());
+            return t;
+        }
+
+        // The colours at the middle of the window's top and bottom halves once the background is drawn.
+        static Color[] Shown(Game g, ScrollingBackground bg)
+        {
+            using (var target = new RenderTarget2D(g.GraphicsDevice, 800, 600))
+            using (var batch = new SpriteBatch(g.GraphicsDevice))
+            {
+                g.GraphicsDevice.SetRenderTarget(target);
+                g.GraphicsDevice.Clear(Color.Black);
+                batch.Begin();
+                bg.Draw(batch);
+                batch.End();
+                g.GraphicsDevice.SetRenderTarget(null);
+                var pixels = new Color[800 * 600];
+                target.GetData(pixels);
+                return new[] { pixels[150 * 800 + 400], pixels[450 * 800 + 400] };
+            }
         }
 
         [Fact]
