@@ -104,7 +104,7 @@ namespace F14.Common
 					//Since the Y value is normally small the objects between the two screenheight values will
 					//receive the SpriteBatch.Draw() treatment.  Anything off-screen nor near it will be ignored.
 					//This saves some frame by frame funk presumambly.
-					if ((Pos.Y <= (screenheight * 2)) && (Pos.Y >= (screenheight * - 2)))
+					if ((Pos.Y <= (screenheight * 2)) && (Pos.Y + textures[tIndex].Height >= (screenheight * - 2)))
 					{
 						//Get the texture and move down.
 						Frame.Height = textures[tIndex].Height;
@@ -139,7 +139,7 @@ namespace F14.Common
 					//Since the Y value is normally small the objects between the two screenheight values will
 					//receive the SpriteBatch.Draw() treatment.  Anything off-screen nor near it will be ignored.
 					//This saves some frame by frame funk presumambly.
-					if ((Pos.Y <= (screenheight * 2)) && (Pos.Y >= (screenheight * -2)))
+					if ((Pos.Y <= (screenheight * 2)) && (Pos.Y + textures[tIndex].Height >= (screenheight * -2)))
 					{
 						//Get the texture and move down
 						Frame.Height = textures[tIndex].Height;
