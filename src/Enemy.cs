@@ -241,7 +241,10 @@ namespace F14
 			//we call UpdateDelay() to offset each asteroid with its desired
 			//sequence.
 			if (isFirstShot)
+			{
 				UpdateDelay();
+				isFirstShot = false;
+			} //end if
 
 			if ((!IsDestroyed) && (gp.HasReachedTarget()) && (lifeTime >= initDelay))
 			{
