@@ -959,7 +959,7 @@ namespace F14
             // Draw metric info to the screen
             drawText(10, 10, "Score: " + score.ToString());
             drawText((screenwidth / 2), 10, "High Score: " + HighScore.ToString());
-            drawText(10, screenheight - 30, version.ToString());
+            drawText(10, screenheight - 30, version);
 
             if (isGameOver) drawTextCenter("Press Home to restart or Esc to Quit.");
 

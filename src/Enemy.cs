@@ -102,7 +102,7 @@ namespace F14
 			Pos.Y = Pos.Y + SpeedV;
 			// The sway uses total game time, so all Sin enemies swing in phase. SpeedH sets the
 			// swing size.
-			Pos.X = Pos.X + (float)Math.Sin(Convert.ToDouble(agt.TotalGameTime.TotalSeconds)) * SpeedH;
+			Pos.X = Pos.X + (float)Math.Sin(agt.TotalGameTime.TotalSeconds) * SpeedH;
 		} //end MoveSin
 
 		protected void MoveAccelerate(float elapsed)

@@ -54,7 +54,7 @@ namespace F14.Common
 			// keeps its width and the frame takes its centre.
 			if (screenwidth > tw)
 			{
-				scaleX = (float)screenwidth / (float)tw;
+				scaleX = (float)screenwidth / tw;
 			}
 			
 			if (scaleX > 1.0f)
